@@ -72,9 +72,7 @@ namespace RunDialocklet
 
         public string[] OnExportFiles()
         {
-            // Only these three files are listed for export, so TextBox.png and empty.png are left
-            // out of an exported copy.
-            string[] list = new string[3] { "RunDialocklet.png", "RunDialocklet.dll", "docklet.ini" };
+            string[] list = new string[5] { "RunDialocklet.png", "RunDialocklet.dll", "docklet.ini", "TextBox.png", "empty.png" };
             return list;
         }
 
