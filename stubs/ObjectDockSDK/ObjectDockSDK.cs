@@ -95,7 +95,6 @@ namespace ObjectDockSDK
             Size size = ClientSize;
             if (e.Button == MouseButtons.Left) Docklet.OnLeftButtonClick(ref point, ref size);
             if (e.Button == MouseButtons.Right) Docklet.OnRightButtonClick(ref point, ref size);
-            Invalidate();
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
