@@ -68,6 +68,8 @@ namespace RunDialocklet
 
         public void OnDestroy()
         {
+            overlay.Dispose();
+            empty.Dispose();
         }
 
         public string[] OnExportFiles()
