@@ -14,7 +14,7 @@ namespace RunDialocklet
     /// This fixed GUID identifies the plugin class to the dock; changing it makes it a different
     /// plugin.
     /// </summary>
-    [GuidAttribute("847355FE-F9C3-4352-8FE2-EA7F68A9523D")]
+    [Guid("847355FE-F9C3-4352-8FE2-EA7F68A9523D")]
     public class RunDialocklet : IDockletInterface
     {
         Docklet docklet;
