@@ -44,8 +44,7 @@ namespace RunDialocklet
             // Setup context menu (optional)
 
             ContextMenu menu = new ContextMenu();
-            var menuConfigure = new MenuItem("Configure", onMenuConfigure);
-            menu.MenuItems.Add(menuConfigure);
+            menu.MenuItems.Add(new MenuItem("Configure", onMenuConfigure));
             docklet.ContextMenu = menu;
         }
         private void ShowInfo()
@@ -74,8 +73,7 @@ namespace RunDialocklet
 
         public string[] OnExportFiles()
         {
-            string[] list = new string[5] { "RunDialocklet.png", "RunDialocklet.dll", "docklet.ini", "TextBox.png", "empty.png" };
-            return list;
+            return new string[] { "RunDialocklet.png", "RunDialocklet.dll", "docklet.ini", "TextBox.png", "empty.png" };
         }
 
         void onMenuConfigure(object sender, EventArgs e)
